@@ -102,7 +102,11 @@ public static class Scene0
         Engine.Frame();
     }
 
-    public static string ShownPanels() => string.Join(" ", Panels.Where(p => ((GameObject)typeof(GameManager).GetField(p).GetValue(Game)).activeSelf));
+    public static string ShownPanels()
+    {
+        var game = Game;
+        return string.Join(" ", Panels.Where(p => ((GameObject)typeof(GameManager).GetField(p).GetValue(game)).activeSelf));
+    }
 
     public static string Status()
     {

@@ -2,6 +2,7 @@
 // A scene is built by the builder that the host registers under its index in SceneManager.scenes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.UI
 {
@@ -31,8 +32,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex)
         {
-            GameObject.scene.ForEach(g => g.destroyed = true);
-            GameObject.scene.Clear();
+            GameObject.scene.ToList().ForEach(Object.Destroy);
             scenes[sceneBuildIndex]();
         }
     }

@@ -104,8 +104,10 @@ public class GameManager : MonoBehaviour
 		}
 
 
-
-
+		if (GameObject.FindGameObjectWithTag("Player") == null)
+		{
+			return;
+		}
 		if (GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().gameOver == true)
 		{
 			GameOver();
@@ -273,7 +275,10 @@ public class GameManager : MonoBehaviour
 	IEnumerator PlayerStop()
 	{
 		yield return new WaitForSeconds(0.5f);
-		GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().speed = 0;
+		if (GameObject.FindGameObjectWithTag("Player") != null)
+		{
+			GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().speed = 0;
+		}
 	}
 
 	IEnumerator CarContainerWait()

@@ -29,6 +29,7 @@ public class NewPlayerScript2 : MonoBehaviour
         if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space))
         {
             startRotation = true;
+            count = 0;
 
             targetRotationSP = transform.position;
             targetRotationFP = targetRotationSP + new Vector3(5, 0, 10);

@@ -26,6 +26,7 @@ public class NewPlayerScript3 : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space))
         {
+            rotatingVector = transform.localEulerAngles;
             if (transform.eulerAngles.y == 0)
             {
                 isRotating = true;
@@ -52,7 +53,7 @@ public class NewPlayerScript3 : MonoBehaviour
         Debug.Log(transform.eulerAngles.y);
 
 
-        if (transform.localEulerAngles.y > 10f)
+        if (Mathf.DeltaAngle(rotatingVector.y, transform.localEulerAngles.y) > 10f)
         {
             isRotating = false;
 
@@ -73,9 +74,9 @@ public class NewPlayerScript3 : MonoBehaviour
 
     void Straight()
     {
-        baseOfCar.transform.localEulerAngles = Vector3.up * Mathf.LerpAngle(baseOfCar.transform.eulerAngles.y, 0, 5f * Time.deltaTime);
+        baseOfCar.transform.localEulerAngles = Vector3.up * Mathf.LerpAngle(baseOfCar.transform.localEulerAngles.y, 0, 5f * Time.deltaTime);
 
-        chasis.transform.localEulerAngles = Vector3.forward * Mathf.LerpAngle(chasis.transform.eulerAngles.z, 0, 5f * Time.deltaTime);
+        chasis.transform.localEulerAngles = Vector3.forward * Mathf.LerpAngle(chasis.transform.localEulerAngles.z, 0, 5f * Time.deltaTime);
 
     }
 }

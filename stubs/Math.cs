@@ -75,11 +75,13 @@ namespace UnityEngine
         public static float Sin(float f) => MathF.Sin(f);
         public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
 
-        public static float LerpAngle(float a, float b, float t)
+        public static float DeltaAngle(float current, float target)
         {
-            float delta = ((b - a) % 360 + 360) % 360;
-            return a + (delta > 180 ? delta - 360 : delta) * Clamp01(t);
+            float delta = ((target - current) % 360 + 360) % 360;
+            return delta > 180 ? delta - 360 : delta;
         }
+
+        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
     }
 
     public static class Random

@@ -78,6 +78,9 @@ public class CarControllerTests
         Scene0.Wait(1.1f);
         Assert.False(car.startRotation);
         Assert.True(car.transform.position.x > end.x);
+        Scene0.Tap();
+        Scene0.Wait(0.3f);
+        Assert.InRange(car.transform.position.z, 20, 27);
     }
 
     [Fact]
@@ -90,5 +93,8 @@ public class CarControllerTests
         Assert.InRange(car.transform.eulerAngles.y, 10, 10.5f);
         Assert.True(car.chasis.transform.localEulerAngles.z > 0);
         Assert.True(car.transform.position.x > 0);
+        Scene0.Tap();
+        Scene0.Wait(2);
+        Assert.InRange(car.transform.eulerAngles.y, 20, 21);
     }
 }

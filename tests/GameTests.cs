@@ -90,6 +90,11 @@ public class GameTests
         Assert.Equal(10, Car.speed);
         Scene0.Wait(0.5f);
         Assert.Equal(0, Car.speed);
+        var errors = new StringWriter();
+        System.Console.SetError(errors);
+        Button(game.SettingsOpen);
+        Scene0.Wait(0.5f);
+        Assert.Equal("", errors.ToString());
     }
 
     static void DriveToTheFinish(GameManager game)

@@ -104,11 +104,12 @@ public class GameManager : MonoBehaviour
 		}
 
 
-		if (GameObject.FindGameObjectWithTag("Player") == null)
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		if (player == null)
 		{
 			return;
 		}
-		if (GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().gameOver == true)
+		if (player.GetComponent<LastPlayerScript>().gameOver == true)
 		{
 			GameOver();
 		}
@@ -122,7 +123,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		currentLevelText.text = PlayerPrefs.GetInt("Current Level").ToString();
-		if (GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().speed > 0)
+		if (player.GetComponent<LastPlayerScript>().speed > 0)
 		{
 			level.value = level.value + levelLength[num] * Time.deltaTime;
 		}
@@ -275,9 +276,10 @@ public class GameManager : MonoBehaviour
 	IEnumerator PlayerStop()
 	{
 		yield return new WaitForSeconds(0.5f);
-		if (GameObject.FindGameObjectWithTag("Player") != null)
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		if (player != null)
 		{
-			GameObject.FindGameObjectWithTag("Player").GetComponent<LastPlayerScript>().speed = 0;
+			player.GetComponent<LastPlayerScript>().speed = 0;
 		}
 	}
 

@@ -64,9 +64,7 @@ public class LastPlayerScript : MonoBehaviour
             transform.Translate(direction * speed * Time.deltaTime);
             if (gameOver == true)
             {
-                float gravity = Physics.gravity.y - Time.deltaTime * 0.001f;
-                Vector3 newgravity = new Vector3(0, gravity, 0);
-                Physics.gravity = newgravity;
+                Physics.gravity = new Vector3(0, Physics.gravity.y - Time.deltaTime * 0.001f, 0);
             }
             if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space))
             {
@@ -125,8 +123,6 @@ public class LastPlayerScript : MonoBehaviour
     {
 
         transform.localEulerAngles += Vector3.up * directionRot * turningSpeed * Time.deltaTime;
-
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
 
         carBase.transform.rotation = Quaternion.Euler(new Vector3(0, Mathf.LerpAngle(carBase.transform.eulerAngles.y, turnAngle, 3f * Time.deltaTime), 0));
 

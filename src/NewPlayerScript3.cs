@@ -64,8 +64,6 @@ public class NewPlayerScript3 : MonoBehaviour
     {
         transform.localEulerAngles += Vector3.up * speed * Time.deltaTime;
 
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-
         baseOfCar.transform.localEulerAngles = new Vector3(0, Mathf.LerpAngle(baseOfCar.transform.localEulerAngles.y, 90 + Mathf.Sin(Time.time * 50), 2f * Time.deltaTime), 0);
 
         chasis.transform.localEulerAngles = Vector3.forward * Mathf.LerpAngle(chasis.transform.localEulerAngles.z, 10, 2f * Time.deltaTime);

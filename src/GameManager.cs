@@ -127,9 +127,6 @@ public class GameManager : MonoBehaviour
 		{
 			level.value = level.value + levelLength[num] * Time.deltaTime;
 		}
-		else
-		{
-		}
 	}
 
 	public void Play()

@@ -48,7 +48,7 @@ public class NewPlayerScript2 : MonoBehaviour
         {
             if (count < 1)
             {
-                count += 1 * Time.deltaTime;
+                count += Time.deltaTime;
                 Vector3 m1 = Vector3.Lerp(targetRotationSP, targetRotationMP, count);
                 Vector3 m2 = Vector3.Lerp(targetRotationMP, targetRotationFP, count);
 

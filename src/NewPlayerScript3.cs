@@ -27,17 +27,7 @@ public class NewPlayerScript3 : MonoBehaviour
         if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space))
         {
             rotatingVector = transform.localEulerAngles;
-            if (transform.eulerAngles.y == 0)
-            {
-                isRotating = true;
-            }
-
-            else
-            {
-                isRotating = true;
-
-            }
-
+            isRotating = true;
 
         }
 

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class FinishPoint : MonoBehaviour
 {
-    int i;
+    int entries;
     public int player;
 
     // Start is called before the first frame update
     void Start()
     {
-        i = 0;
+        entries = 0;
     }
 
     // Update is called once per frame
@@ -18,10 +18,10 @@ public class FinishPoint : MonoBehaviour
     }
     private void OnTriggerEnter(Collider other)
     {
-        i = i+1;
+        entries++;
         if (other.gameObject.tag == "Player")
         {
-            player = i;
+            player = entries;
         }
         
     }

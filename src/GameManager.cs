@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
 	public GameObject[] levels;
 	public float[] levelLength;
 
-	int num;
+	int levelIndex;
 
 	public GameObject playerManager;
 
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
 				levels[i].SetActive(false);
 			}
 			levels[indexNumber].SetActive(true);
-			num = indexNumber;
+			levelIndex = indexNumber;
 		}
 		else
 		{
@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
 				levels[i].SetActive(false);
 			}
 			levels[PlayerPrefs.GetInt("Current Level") - 1].SetActive(true);
-			num = PlayerPrefs.GetInt("Current Level") - 1;
+			levelIndex = PlayerPrefs.GetInt("Current Level") - 1;
 		}
 	}
 	// Update is called once per frame
@@ -125,7 +125,7 @@ public class GameManager : MonoBehaviour
 		currentLevelText.text = PlayerPrefs.GetInt("Current Level").ToString();
 		if (player.GetComponent<LastPlayerScript>().speed > 0)
 		{
-			level.value = level.value + levelLength[num] * Time.deltaTime;
+			level.value = level.value + levelLength[levelIndex] * Time.deltaTime;
 		}
 	}
 
@@ -253,10 +253,9 @@ public class GameManager : MonoBehaviour
 		{
 			UIData._Instance.ShowAd();
 		}
-		int level;
-		level = PlayerPrefs.GetInt("Current Level");
-		level++;
-		PlayerPrefs.SetInt("Current Level", level);
+		int currentLevel = PlayerPrefs.GetInt("Current Level");
+		currentLevel++;
+		PlayerPrefs.SetInt("Current Level", currentLevel);
 		SceneManager.LoadScene(0);
 	}
 

@@ -90,10 +90,12 @@ public class GameTests
         Assert.Equal(10, Car.speed);
         Scene0.Wait(0.5f);
         Assert.Equal(0, Car.speed);
+        var standardError = System.Console.Error;
         var errors = new StringWriter();
         System.Console.SetError(errors);
         Button(game.SettingsOpen);
         Scene0.Wait(0.5f);
+        System.Console.SetError(standardError);
         Assert.Equal("", errors.ToString());
     }
 
